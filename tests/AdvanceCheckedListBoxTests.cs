@@ -86,9 +86,9 @@ namespace Torvanor.Windows.Forms.Tests
             AdvanceCheckedListBox list = NewList(5);
             using (FormHost.Show(list))
             {
-                list.SetItemChecked(0, true);
+                list.SetItemChecked(1, true);
                 list.SetItemChecked(4, true);
-                Assert.Equal("11", list.HexValue);
+                Assert.Equal("12", list.HexValue);
 
                 list.HexValue = "A";
                 Assert.Equal(new[] { false, true, false, true, false }, Checks(list));
@@ -108,6 +108,8 @@ namespace Torvanor.Windows.Forms.Tests
                 list.SetItemChecked(0, true);
                 list.SetItemChecked(2, true);
                 Assert.Equal("210", list.HexValue);
+                list.SetItemChecked(2, false);
+                Assert.Equal("010", list.HexValue);
 
                 list.HexValue = "001";
                 Assert.Equal(new[] { false, true, false }, Checks(list));

@@ -22,9 +22,9 @@ namespace Torvanor.Windows.Forms
         bool[] _states;
         protected override void OnItemCheck(ItemCheckEventArgs ice)
         {
-            if (_states == null)
+            if (_states == null || _states.Length < Items.Count)
             {
-                _states = new bool[Items.Count];
+                Array.Resize(ref _states, Items.Count);
             }
             _states[ice.Index] = ice.NewValue == CheckState.Checked;
             base.OnItemCheck(ice);
@@ -93,7 +93,7 @@ namespace Torvanor.Windows.Forms
         {
             get
             {
-                if (_states == null)
+                if (_states == null || _states.Length < Items.Count)
                 {
                     _states = new bool[Items.Count];
                     for (int i = 0; i < Items.Count; i++)
@@ -162,14 +162,16 @@ namespace Torvanor.Windows.Forms
                 {
                     return;
                 }
-                if (_states == null)
+                if (_states == null || _states.Length < Items.Count)
                 {
                     _states = new bool[Items.Count];
                 }
                 bool[] mask = GetHexStringMask(value);
                 for (int i = 0; i < Items.Count; i++)
                 {
-                    _states[i] = RealIndex[i] < mask.Length && mask[RealIndex[i]];
+                    // As in GetReadMask, an item beyond RealIndex keeps its own position.
+                    int realIndex = i < RealIndex.Length ? RealIndex[i] : i;
+                    _states[i] = realIndex < mask.Length && mask[realIndex];
                 }
                 this.UpdateData(true);
             }

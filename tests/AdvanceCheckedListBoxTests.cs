@@ -77,6 +77,13 @@ namespace Torvanor.Windows.Forms.Tests
                 Assert.False(list.GetItemChecked(2));
                 Assert.False(list[2]);
                 Assert.True(list[0]);
+
+                // Items added, checked or not, after the states were first kept.
+                list.Items.Add("item3", true);
+                list.Items.Add("item4");
+                Assert.True(list[3]);
+                list[4] = true;
+                Assert.True(list.GetItemChecked(4));
             }
         }
 
@@ -94,6 +101,11 @@ namespace Torvanor.Windows.Forms.Tests
                 Assert.Equal(new[] { false, true, false, true, false }, Checks(list));
                 list.HexValue = "";
                 Assert.Equal(new[] { false, true, false, true, false }, Checks(list));
+
+                // An item added after the first set gets its own bit.
+                list.Items.Add("item5");
+                list.HexValue = "21";
+                Assert.Equal(new[] { true, false, false, false, false, true }, Checks(list));
             }
         }
 

@@ -152,9 +152,15 @@ namespace Torvanor.Windows.Forms
             {
                 // Drawn first and one pixel lower-right, so the caption text covers it and the
                 // offset reads as a shadow.
-                g.DrawString(Caption, this.Font, new System.Drawing.SolidBrush(CaptionShadowColor), (float)19, (float)5);
+                using (Brush ShadowBrush = new System.Drawing.SolidBrush(CaptionShadowColor))
+                {
+                    g.DrawString(Caption, this.Font, ShadowBrush, (float)19, (float)5);
+                }
             }
-            g.DrawString(Caption, this.Font, new System.Drawing.SolidBrush(CaptionColor), (float)18, (float)4);
+            using (Brush CaptionBrush = new System.Drawing.SolidBrush(CaptionColor))
+            {
+                g.DrawString(Caption, this.Font, CaptionBrush, (float)18, (float)4);
+            }
             
             using (Pen ForePen = new Pen(Color.White, 3), GrayPen = new Pen(Color.Black, 3))
             {

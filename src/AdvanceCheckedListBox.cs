@@ -203,29 +203,29 @@ namespace Torvanor.Windows.Forms
         /// <summary>
         /// 每个子项对应的mask中的位置
         /// </summary>
-        int[] _dictRealIndex;
+        int[] _realIndex;
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public int[] RealIndex
         {
             get
             {
-                if (_dictRealIndex == null)
+                if (_realIndex == null)
                 {
-                    _dictRealIndex = new int[Items.Count];
+                    _realIndex = new int[Items.Count];
                     for (int i = 0; i < Items.Count; i++)
                     {
-                        _dictRealIndex[i] = i;
+                        _realIndex[i] = i;
                     }
                 }
-                return _dictRealIndex;
+                return _realIndex;
             }
             set {
-                _dictRealIndex = value;
-                if (_dictRealIndex.Length != Items.Count)
+                _realIndex = value;
+                if (_realIndex.Length != Items.Count)
                 {
                     MessageBox.Show("RealIndex length must match with Items.Count", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    _dictRealIndex = null;
+                    _realIndex = null;
                 }
             }
         }

@@ -78,10 +78,9 @@ namespace Torvanor.Windows.Forms
             }
             set
             {
-                bool bChecked = value;
                 for (int i = 0; i < this.Items.Count; i++)
                 {
-                    this.SetItemChecked(i, bChecked);
+                    this.SetItemChecked(i, value);
                     this.OnSelectedIndexChanged(new EventArgs());
                     this.OnSelectedValueChanged(new EventArgs());
                 }
@@ -253,7 +252,7 @@ namespace Torvanor.Windows.Forms
             }
             for (int i = 0; i < strFlags.Length; i++)
             {
-                result[i] = strFlags[strFlags.Length - i - 1] == '1' ? true : false;
+                result[i] = strFlags[strFlags.Length - i - 1] == '1';
             }
             return result;
         }
@@ -317,8 +316,7 @@ namespace Torvanor.Windows.Forms
         private string GetMaskHexStringFromItemSate(bool[] states)
         {
             bool[] mask = GetReadMask(states);
-            string result = GetMaskHexString(mask);
-            return result;
+            return GetMaskHexString(mask);
         }
 
 

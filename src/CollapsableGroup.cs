@@ -154,12 +154,12 @@ namespace Torvanor.Windows.Forms
                 // offset reads as a shadow.
                 using (Brush ShadowBrush = new System.Drawing.SolidBrush(CaptionShadowColor))
                 {
-                    g.DrawString(Caption, this.Font, ShadowBrush, (float)19, (float)5);
+                    g.DrawString(Caption, this.Font, ShadowBrush, 19, 5);
                 }
             }
             using (Brush CaptionBrush = new System.Drawing.SolidBrush(CaptionColor))
             {
-                g.DrawString(Caption, this.Font, CaptionBrush, (float)18, (float)4);
+                g.DrawString(Caption, this.Font, CaptionBrush, 18, 4);
             }
             
             using (Pen ForePen = new Pen(Color.White, 3), GrayPen = new Pen(Color.Black, 3))

@@ -162,13 +162,13 @@ namespace Torvanor.Windows.Forms
                 g.DrawString(Caption, this.Font, CaptionBrush, 18, 4);
             }
             
-            using (Pen ForePen = new Pen(Color.White, 3), GrayPen = new Pen(Color.Black, 3))
+            using (Pen ForePen = new Pen(Color.White, 3), ShadowPen = new Pen(Color.Black, 3))
             {
                 if (!IsCollapsed)
                 {
                     // The expanded state shows a minus sign. Each stroke is first drawn one pixel
                     // offset in black as a shadow.
-                    g.DrawLine(GrayPen, 6, 11, 16, 11);
+                    g.DrawLine(ShadowPen, 6, 11, 16, 11);
                     g.DrawLine(ForePen, 5, 10, 15, 10); 
                     g.DrawRectangle(Pens.Black, ShadowRect);
                     g.DrawRectangle(Pens.White, m_rctControlBtn);
@@ -177,8 +177,8 @@ namespace Torvanor.Windows.Forms
                 else if (IsCollapsed)
                 {
                     // The collapsed state adds a vertical stroke to make a plus sign.
-                    g.DrawLine(GrayPen, 6, 11, 16, 11);
-                    g.DrawLine(GrayPen, 11, 6, 11, 16);
+                    g.DrawLine(ShadowPen, 6, 11, 16, 11);
+                    g.DrawLine(ShadowPen, 11, 6, 11, 16);
                     g.DrawLine(ForePen, 5, 10, 15, 10);
                     g.DrawLine(ForePen, 10, 5, 10, 15);
                     g.DrawRectangle(Pens.Black, ShadowRect);

@@ -311,10 +311,9 @@ namespace Torvanor.Windows.Forms
         // 觸發 IsCollapsed 屬性改變
         private void picCaptionbar_MouseDown(object sender, MouseEventArgs e)
         {
-            Point MousePoint = new Point(e.X, e.Y);
             // Only clicks inside the button square toggle; the rest of the caption bar ignores the
             // mouse.
-            if (m_rctControlBtn.Contains(MousePoint))
+            if (m_rctControlBtn.Contains(e.X, e.Y))
             {
                 this.IsCollapsed = !this.IsCollapsed;
             }
